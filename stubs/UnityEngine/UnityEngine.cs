@@ -56,7 +56,7 @@ namespace UnityEngine
             Time.time += deltaTime;
             Input.Hold(held);
             foreach (var go in objects.ToArray())
-                foreach (var mb in go.components.OfType<MonoBehaviour>().ToArray())
+                foreach (var mb in go.components.OfType<MonoBehaviour>())
                 {
                     if (!go || !go.activeInHierarchy || !mb.enabled) continue;
                     if (!mb.started) { mb.started = true; mb.Call("Start"); }
@@ -125,7 +125,7 @@ namespace UnityEngine
 
         public void SendMessage(string methodName, object value)
         {
-            foreach (var mb in components.OfType<MonoBehaviour>().ToArray()) mb.Call(methodName, value);
+            foreach (var mb in components.OfType<MonoBehaviour>()) mb.Call(methodName, value);
         }
     }
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Security.Cryptography;
 using UnityEngine.SceneManagement;
 
 public class Intro : MonoBehaviour
